@@ -38,6 +38,8 @@ namespace ConsoleApp1
                     case 1:
                         Console.Clear();
                         Console.WriteLine("Wybrano 1");
+                        dbLength = 0;
+                        lines = new string[][] { };
 
 
                         // WCZYTANIE PLIKU I ROZPOCZĘCIE PRZETWARZANIA
