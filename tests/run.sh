@@ -29,9 +29,9 @@ check "a run with the default settings prints and writes the expected rules"
 run '1\n\n1\n\n3\n\n' "$data" && [ "$(grep -cF "$one" <<< "$screen")" = 2 ] && [ "$(cat TestfileOutput.txt)" = "$one" ]
 check "option 1 twice in one run of the program gives the same rules"
 
-run '2\n1\n150\n60\n1\n\n3\n\n' "$data" && grep -q "Błędne dane" <<< "$screen" &&
+run 'x\n\n2\nx\n1\nx\n150\n60\n1\n\n3\n\n' "$data" && [ "$(grep -c "Błędne dane" <<< "$screen")" = 3 ] &&
   diff <(sort TestfileOutput.txt) <(rules '[a] -> [b]' 0.5 '[b] -> [a]' 0.5 '[a] -> [c]' 0.5 '[c] -> [a]' 0.5 '[b c] -> [a]' 0.25 | sort)
-check "settings, with a confidence out of range asked again, change the rules"
+check "menu and settings answers that are not numbers or out of range are asked again; settings change the rules"
 
 run '1\n\n\n3\n\n' && grep -q "Nie znaleziono pliku" <<< "$screen"
 check "a missing Testfile.txt is reported"

@@ -30,7 +30,7 @@ namespace ConsoleApp1
                 Console.WriteLine("3. Zakończ");
 
                 readString = Console.ReadLine();
-                menuNumber = int.Parse(readString);
+                int.TryParse(readString, out menuNumber);
 
                 switch (menuNumber)
                 {
@@ -95,12 +95,16 @@ namespace ConsoleApp1
 
                         // MINSUPPORT
                         chosenNumber = Console.ReadLine();
-                        minSupport = int.Parse(chosenNumber);
+                        while (!int.TryParse(chosenNumber, out minSupport))
+                        {
+                            Console.WriteLine("Błędne dane. Spróbuj ponownie");
+                            chosenNumber = Console.ReadLine();
+                        }
 
                         // MINCONFIDENCE
                         Console.WriteLine("Wprowadź minimalną wiarygodność (1-100):");
                         chosenNumber = Console.ReadLine();
-                        minConfidence = double.Parse(chosenNumber);
+                        double.TryParse(chosenNumber, out minConfidence);
 
                         while (!indicator)
                         {
@@ -113,7 +117,7 @@ namespace ConsoleApp1
                             {
                                 Console.WriteLine("Błędne dane. Spróbuj ponownie");
                                 chosenNumber = Console.ReadLine();
-                                minConfidence = double.Parse(chosenNumber);
+                                double.TryParse(chosenNumber, out minConfidence);
                             }
                         }
 
